@@ -41,6 +41,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TrimSrcTakesTheAddressOutOfATagOrQuotes()
+        {
+            Assert.Equal("http://site/img/a.gif", UriUtils.TrimSrc("<td>http://site/img/a.gif</td>"));
+            Assert.Equal("images/b.gif", UriUtils.TrimSrc("\"images/b.gif\""));
+        }
+
+        [Fact]
         public void IsUrlValidAsksTheServerForTheAddress()
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);

@@ -189,7 +189,7 @@ namespace Common.Utilities
 
             if (html.IndexOf(">") != -1)
             {
-                html = html.Substring(html.IndexOf(">")).Trim();
+                html = html.Substring(html.IndexOf(">") + 1).Trim();
             }
 
             index = html.LastIndexOfAny(UriUtils.GetInvalidUrlChars());
