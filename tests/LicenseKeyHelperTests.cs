@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using BrivaVik.Helpers;
 using Xunit;
 
@@ -29,6 +30,37 @@ namespace Tests
             Assert.NotEqual(first, other);
             Assert.Equal(first, helper.GetLicenseKey(name).ToXmlString(false));
             Assert.Contains("<D>", helper.GetLicenseKey(name).ToXmlString(true));
+        }
+
+        [Fact]
+        public void RecoverLicenseKeyPutsTheArchivedKeyBack()
+        {
+            LicenseKeyHelper helper = new LicenseKeyHelper();
+            string name = NewProductName();
+            string publicKey;
+            RSACryptoServiceProvider archived = new RSACryptoServiceProvider(1024);
+
+            helper.CreateNewProduct(name, out publicKey);
+            helper.RecoverLicenseKey(name, archived.ToXmlString(true));
+            helper.CreateNewProduct(name, out publicKey);
+
+            Assert.Equal(archived.ToXmlString(false), publicKey);
+            Assert.Equal(archived.ToXmlString(true), helper.GetLicenseKey(name).ToXmlString(true));
+        }
+
+        [Fact]
+        public void RecoverLicenseKeyFromBrokenArchiveThrowsAndKeepsTheKey()
+        {
+            LicenseKeyHelper helper = new LicenseKeyHelper();
+            string name = NewProductName();
+            string before, after;
+
+            helper.CreateNewProduct(name, out before);
+
+            Assert.ThrowsAny<Exception>(() => helper.RecoverLicenseKey(name, "<RSAKeyValue><Modulus>"));
+
+            helper.CreateNewProduct(name, out after);
+            Assert.Equal(before, after);
         }
     }
 }

@@ -89,9 +89,20 @@ namespace BrivaVik.Helpers
         {
           RSACryptoServiceProvider provider = GetLicenseKey(productName);
 
-          // The provider persists its key, so importing the archived private key replaces the key
-          // held in this product's container.
+          // A broken archive throws here, before the key held in the container changes.
           provider.FromXmlString(privateKeyFromArchive);
+
+          // The import alone changes only the copy in memory, so the old key is deleted and the
+          // archived one is written into a new key in this product's container.
+          provider.PersistKeyInCsp = false;
+          provider.Clear();
+
+          CspParameters csp = new CspParameters(CRYPTO_PROVIDER_TYPE, CRYPTO_PROVIDER_NAME, "LicenseKey" + productName);
+          csp.Flags = CspProviderFlags.UseMachineKeyStore;
+
+          provider = new RSACryptoServiceProvider(1024, csp);
+          provider.FromXmlString(privateKeyFromArchive);
+          provider.PersistKeyInCsp = true;
         }
     }
 }
