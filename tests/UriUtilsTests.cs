@@ -21,7 +21,7 @@ namespace Tests
 
             Assert.Equal("http://b.com/other/", UriUtils.GetBase(current, "<head><BASE HREF=\"http://b.com/other/\"></head>"));
             Assert.Equal(current, UriUtils.GetBase(current, "<base href=\"http://a.com/dir/x.htm\">"));
-            Assert.Equal("http://a.com", UriUtils.GetBase(current, "<base href=\"/\">"));
+            Assert.Equal("http://a.com", UriUtils.GetBase(current, "<base href=\"/\"><a href=\"http://b.com/x.htm\">"));
             Assert.Equal(current, UriUtils.GetBase(current, "<head><title>t</title></head>"));
         }
 

@@ -109,7 +109,7 @@ namespace Common.Utilities
                 if (headerIndex != -1 && headerIndex < bodyIndex)
                 {
                     // We'll see if the url is not exactly same for both...
-                    result = Trim(html.Substring(headerIndex));
+                    result = Trim(html.Substring(headerIndex, bodyIndex - headerIndex));
                     
                     // Only http addresses are compared with the current base. Any other result is
                     // returned as trimmed.
