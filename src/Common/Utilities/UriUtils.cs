@@ -101,15 +101,15 @@ namespace Common.Utilities
             if (headerIndex != -1)
             {
                 // The closing '>' is the first one after "<base". The href must lie before it,
-                // meaning inside the base tag. With no '>', bodyIndex is -1 and the check fails.
-                int bodyIndex = html.IndexOf(">", headerIndex);
+                // meaning inside the base tag. With no '>', tagEndIndex is -1 and the check fails.
+                int tagEndIndex = html.IndexOf(">", headerIndex);
 
                 headerIndex = html.IndexOf("href=", headerIndex);
 
-                if (headerIndex != -1 && headerIndex < bodyIndex)
+                if (headerIndex != -1 && headerIndex < tagEndIndex)
                 {
                     // We'll see if the url is not exactly same for both...
-                    result = Trim(html.Substring(headerIndex, bodyIndex - headerIndex));
+                    result = Trim(html.Substring(headerIndex, tagEndIndex - headerIndex));
                     
                     // Only http addresses are compared with the current base. Any other result is
                     // returned as trimmed.
