@@ -315,13 +315,13 @@ namespace Common.Utilities
                 
             }
 
-            int index1 = href.IndexOf('?');
-            int index2 = href.IndexOf('&');
+            int queryIndex = href.IndexOf('?');
+            int ampersandIndex = href.IndexOf('&');
 
             // An '&' without any '?' ends the address. For example, "a.htm&x=1" becomes "a.htm".
-            if (index1 == -1 && index2 != -1)
+            if (queryIndex == -1 && ampersandIndex != -1)
             {
-                href = href.Substring(0, index2);
+                href = href.Substring(0, ampersandIndex);
             }
 
             result = href;
