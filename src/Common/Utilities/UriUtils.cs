@@ -285,8 +285,6 @@ namespace Common.Utilities
         /// <returns></returns>
         public static string TrimHrefTail(string pHref)
         {
-            string result = String.Empty;
-
             // Escapes are decoded first, so "%22" is treated as a quote when cutting.
             string href = ReplaceEscapedChars(pHref);
 
@@ -324,9 +322,7 @@ namespace Common.Utilities
                 href = href.Substring(0, ampersandIndex);
             }
 
-            result = href;
-
-            return result;
+            return href;
         }
 
         /// <summary>
