@@ -65,7 +65,7 @@ namespace BrivaVik.Helpers
         }
 
         /// <summary>        
-        ///  This function creates a new product license.        ///          
+        /// This function creates a new product license.
         /// </summary>        
         public void CreateNewProduct(string productName, out string publicKey) 
         {
